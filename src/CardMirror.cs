@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CardMirror : ACardDefSpecial
+{
+    public override void Play()
+    {
+        base.Play();
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CountryWidget : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

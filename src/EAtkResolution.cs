@@ -1,0 +1,7 @@
+/// <summary>
+/// Outcome of an attack. Keep this order, because saved enum fields hold indices.
+/// </summary>
+public enum EAtkResolution
+{
+    Drink, LooseLifePoint
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+
+public class EventTrigger3D : MonoBehaviour
+{
+	/// <summary>
+	/// Press and release must land on the same Button3D for its click to fire.
+	/// </summary>
+	Button3D			_focusElement;
+
+	private void Update()
+	{
+		if(Draggable.isTouchBegan)
+		{
+			Vector2 inputPosition = (Vector2)Draggable.inputPosition;
+			RaycastHit hit = new RaycastHit();
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			if (Physics.Raycast(ray, out hit))
+			{
+				// object detected
+				Button3D _test = hit.collider.gameObject.GetComponent<Button3D>();
+				if(_test == null)
+				{
+					_test = hit.collider.gameObject.GetComponentInParent<Button3D>();
+				}
+				if(_test != null)
+				{
+					_focusElement				= _test;
+				}
+			}
+		}
+		else if(Draggable.isTouchEnd)
+		{
+			Vector2 inputPosition = (Vector2)Draggable.inputPosition;
+			RaycastHit hit = new RaycastHit();
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			if (Physics.Raycast(ray, out hit))
+			{
+				// object detected
+				Button3D _test = hit.collider.gameObject.GetComponent<Button3D>();
+				if(_test == null)
+				{
+					_test = hit.collider.gameObject.GetComponentInParent<Button3D>();
+				}
+				if(_test != null)
+				{
+					if(_focusElement == _test)
+					{
+						_focusElement.onClick.Invoke();
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so only its type carries meaning.
+/// </summary>
+public class FinishedCallback
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members; the screen behaves as its AScreenController base.
+/// </summary>
+public class WarningAlcoolController : AScreenController {
+}
