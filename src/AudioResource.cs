@@ -105,7 +105,7 @@ public class AudioResource : ScriptableObject
                 // return that same clip.
                 if (startIndex >= clips.Count)
                 {
-                    startIndex = Random.Range(0, clips.Count - 1);
+                    startIndex = Random.Range(0, clips.Count);
                 }
 
                 return clips[startIndex];

@@ -54,9 +54,8 @@ public class CardDraw : ACardSpecial
         {
             var card = Game.context.deck.DrawFirstCard();
             Game.context.currentPlayer.AddCard(card);
-            // Animations are spaced half a second apart; the callback is attached to the draw at
-            // index value minus one.
-            GameUI.Instance.drawingBoard.LaunchDraw(card, i * 0.5f, (i == value - 1) ? a_onFinishedCallback : null);
+            // Animations are spaced half a second apart; the callback is attached to the last draw.
+            GameUI.Instance.drawingBoard.LaunchDraw(card, i * 0.5f, (i == totalCount - 1) ? a_onFinishedCallback : null);
         }
     }
 }

@@ -62,6 +62,7 @@ public class CardEpidemic : ACardSpecial
         // Only the first target is used; the current player becomes the source.
         a_targets[0].epidemy.source = Game.context.currentPlayer;
         a_targets[0].epidemy.totalTurn = turnDuration;
+        a_targets[0].epidemy.currentTurn = 1;
         a_targets[0].epidemy.drinkGiven = value;
 
         // Records the effect in the special history for the recap.

@@ -30,7 +30,7 @@ public class CardsViewerSelector : MonoBehaviour
     /// <summary>
     /// Resets both selection lists and shows the new set right away.
     /// </summary>
-    public void SetCards(List<CardUI> a_cards, bool a_isVisible, bool a_isSelectable, int a_selectableMax)
+    public void SetCards(List<CardUI> a_cards, bool a_isVisible, bool a_isSelectable, int a_selectableMax = 0)
     {
         _cards = a_cards;
         _cardsSelected = new List<CardUI>();
@@ -87,7 +87,7 @@ public class CardsViewerSelector : MonoBehaviour
                 card.currentMovement = StartCoroutine(card.GoToWithTime(card, 0.3f));   
             }, 0.5f * i);
 
-            compt -= card.cardWidth;
+            compt += card.cardWidth;
 
             // Hide removes these listeners, so calling Show again without Hide adds a second
             // handler to each card.

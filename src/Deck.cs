@@ -77,14 +77,12 @@ public class Deck : MonoBehaviour
    }
 
    /// <summary>
-   /// OnDeckChanged fires before the removal and even when the card was not in the deck, so
-   /// listeners still see the old count.
+   /// OnDeckChanged fires after the removal, even when the card was not in the deck.
    /// </summary>
    public bool RemoveCard(ACard a_card) 
    {
-      EventManager.Instance.Trigger(ETrigger.OnDeckChanged);
-      
       var removed = _cards.Remove(a_card);
+      EventManager.Instance.Trigger(ETrigger.OnDeckChanged);
       
       if (removed) 
       {

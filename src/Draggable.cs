@@ -385,7 +385,7 @@ public class Draggable : MonoBehaviour
 	/// <summary>
 	/// Same as GoToWithSpeed but with a fixed duration whatever the distance.
 	/// </summary>
-	public IEnumerator GoToWithTime(Draggable a_object, float a_duration, Action a_delegate)
+	public IEnumerator GoToWithTime(Draggable a_object, float a_duration, Action a_delegate = null)
 	{
 		if(a_object != null)
 		{

@@ -3,5 +3,5 @@
 /// </summary>
 public enum EAtkResolution
 {
-    Drink, LooseLifePoint
+    DRINK, LOSE_LIFE
 }

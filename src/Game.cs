@@ -443,8 +443,11 @@ public class Game : MonoBehaviour
             this.hasDrankAudio.Play(false);
         }
 
-        // This runs even when the death or game-over panel was queued above, so a further panel
-        // chain is started straight after.
+        if (context.currentPlayer.isInLife == false)
+        {
+            return;
+        }
+
         if (context.currentPlayer.sleep.isEffective == true)
         {
             this.OnSleeping(null);
@@ -777,16 +780,7 @@ public class Game : MonoBehaviour
 
         if (context.currentAtk.target.isInLife == false)
         {
-            bool canStop = false;
-            // Living players are counted other than currentPlayer rather than the target, so after
-            // a mirror the game may continue with only the attacker's side checked.
-            foreach (Player player in context.GetOtherPlayers(context.currentPlayer))
-            {
-                if (player.isInLife)
-                {
-                    canStop = true;
-                }
-            }
+            bool canStop = context.GetAllPlayersInLife().Count > 1;
 
             if (canStop)
             {
@@ -811,10 +805,14 @@ public class Game : MonoBehaviour
 
     public void OnCleanBoard(FinishedCallback a_callback)
     {
-        // Base attack cards are not discarded here; only combo cards and defence cards go to the
-        // cemetery.
+        // Base attack cards, combo cards and defence cards go to the cemetery.
         foreach (AtkCombo atk in context.currentAtk.atkGlobal)
         {
+            if (atk.cardBase != null)
+            {
+                atk.cardBase.owner.RemoveCard(atk.cardBase);
+                context.cemetery.AddCard(atk.cardBase);
+            }
             if (atk.cardCombo != null)
             {
                 atk.cardCombo.owner.RemoveCard(atk.cardCombo);
@@ -828,11 +826,10 @@ public class Game : MonoBehaviour
             context.cemetery.AddCard(card);
         }
 
-        // currentAtk is replaced before its target is read, so the target test below sees the new
-        // empty attack.
+        Player finishedTarget = context.currentAtk.target;
         context.currentAtk = new AtkFinal();
 
-        if (context.currentPlayer.GetCards<ACard>().Count > this.maxCardPerPlayer.Value && context.currentAtk.target != null)
+        if (context.currentPlayer.GetCards<ACard>().Count > this.maxCardPerPlayer.Value && finishedTarget != null)
         {
             this.gameInterface.playerTurn.Show(this.OnRemoveOverCard, context.currentPlayer);
         }
@@ -875,7 +872,7 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// Ties on top life points are broken by the total attack recorded against each tied player; a
-    /// further tie picks at random from all players, dead ones included.
+    /// further tie picks at random from the tied players.
     /// </summary>
     private void ComputeWinner()
     {
@@ -900,7 +897,7 @@ public class Game : MonoBehaviour
 
             // The variable is reused here to hold the highest damage total taken, not life points.
             maxlifePoint = 0;
-            foreach (Player player in _players)
+            foreach (Player player in context.playersLifePoint)
             {
                 int killValue = 0;
                 foreach (Context.AtkHistory history in context.history.FindAll(x => x.target == player))
@@ -913,8 +910,6 @@ public class Game : MonoBehaviour
 
             foreach (Player player in atkTotalPerPlayer.Keys)
             {
-                // The maximum is over all players, so if a non-tied player took the most damage,
-                // this list stays empty and the pick falls to random.
                 if (atkTotalPerPlayer[player] == maxlifePoint && context.playersLifePoint.Contains(player))
                 {
                     context.playersMostKiller.Add(player);
@@ -928,7 +923,7 @@ public class Game : MonoBehaviour
             else
             {
                 //random
-                context.winner = _players[UnityEngine.Random.Range(0, _players.Count)];
+                context.winner = context.playersLifePoint[UnityEngine.Random.Range(0, context.playersLifePoint.Count)];
             }
         }
     }

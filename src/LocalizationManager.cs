@@ -1,5 +1,6 @@
 using UnityEngine;
 using i18n;
+using CsvHelper;
 using System.IO;
 using System;
 using System.Collections;

@@ -97,8 +97,8 @@ public class MenuController : MonoBehaviour
 
     public void GoToBuyPack(int packID)
     {
-        FindObjectOfType<BuyPackScreenController>().currentPackSelected = packID;
-        GoTo<BuyPackScreenController>();
+        GetScreen<PackMarketController>().Fill(packID);
+        GoToPackMarket();
     }
 
     public void GoToPack() => GoTo<PacksController>();
