@@ -17,38 +17,48 @@ static class Program
 
     static int Main(string[] a_args)
     {
-        _pay = a_args.Length > 0 && a_args[0] == "pay";
         PlayerPrefs.filePath = Path.Combine(AppContext.BaseDirectory, "host.prefs");
+        Start(a_args.Length > 0 && a_args[0] == "pay");
+        Console.WriteLine(_pay ? "Facebook pay example. " + help : help);
+
+        string line;
+        while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null && Command(line))
+        {
+        }
+        return 0;
+    }
+
+    /// <summary>Builds the game's scene, or the pay example's, and lets it start.</summary>
+    internal static void Start(bool a_pay)
+    {
+        _pay = a_pay;
         if (_pay)
             Scene.BuildPay();
         else
             Scene.Build();
         Settle();
-        Console.WriteLine(_pay ? "Facebook pay example. " + help : help);
+    }
 
-        string line;
-        while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
+    /// <summary>Runs one typed command, then frames until animations settle; false on quit.</summary>
+    internal static bool Command(string a_line)
+    {
+        string line = a_line.Trim();
+        if (line.Length == 0 || line.StartsWith("#"))
+            return true;
+        Console.WriteLine("> " + line);
+        List<string> words = Split(line);
+        if (words[0] == "quit")
+            return false;
+        try
         {
-            line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#"))
-                continue;
-            Console.WriteLine("> " + line);
-            List<string> words = Split(line);
-            if (words.Count == 0)
-                continue;
-            if (words[0] == "quit")
-                break;
-            try
-            {
-                Run(words);
-            }
-            catch (Exception e) when (e is ArgumentException || e is FormatException)
-            {
-                Console.WriteLine("  ?? " + e.Message);
-            }
-            Settle();
+            Run(words);
         }
-        return 0;
+        catch (ArgumentException e)
+        {
+            Console.WriteLine("  ?? " + e.Message);
+        }
+        Settle();
+        return true;
     }
 
     /// <summary>Runs frames until nothing waits (at least one second, for the moves that wait on frames; at most ten).</summary>
