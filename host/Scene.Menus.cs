@@ -51,10 +51,10 @@ static partial class Scene
         Dropdown language = BuildLanguage();
         BuildWarning(m);
         BuildHome(m, language.gameObject);
-        PackMarketController market = BuildMarket(m);
+        BuildMarket(m);
         PackDetailController detail = BuildPackDetail(m);
-        BuildPacks(m, market, detail);
-        BuildMode(m, market);
+        BuildPacks(m, detail);
+        BuildMode(m);
         BuildTuto(m);
         BuildTutoTarget(m);
         BuildPlayerDisplay(m);
@@ -173,7 +173,7 @@ static partial class Scene
         return t;
     }
 
-    static void BuildPacks(GameObject a_menu, PackMarketController a_market, PackDetailController a_detail)
+    static void BuildPacks(GameObject a_menu, PackDetailController a_detail)
     {
         var s = Menu<PacksController>("Packs", a_menu, "MENU_PACKS_TITLE");
         GameObject go = s.gameObject;
@@ -190,13 +190,14 @@ static partial class Scene
             s.controllers.Add(Add<Animator>(v));
             LocLabel("Base", v, "MENU_PACK_BASE_TITLE");
             if (a_normal) Toggle("ToggleNormal", v, packNormal, changed);
-            else BuyButton("BuyNormal", v, a_market, 1);
+            else BuyButton("BuyNormal", v, 1);
             if (a_cards) Toggle("ToggleCards", v, packCards, changed);
-            else BuyButton("BuyCards", v, a_market, 2);
+            else BuyButton("BuyCards", v, 2);
+            // The variants hold no set with the countries but without both other packs.
             if (a_country) Toggle("ToggleCountry", v, packCountry, changed);
-            else BuyButton("BuyCountry", v, a_market, 3);
+            else if (a_normal && a_cards) BuyButton("BuyCountry", v, 3);
             if (!(a_normal && a_cards && a_country))
-                BuyButton("BuyAll", v, a_market, 0);
+                BuyButton("BuyAll", v, 0);
             return v;
         }
         s.gameObject0 = Variant("Packs0", false, false, false);
@@ -216,12 +217,12 @@ static partial class Scene
         Btn("Back", go, s.OnClose, "MENU_BACK");
     }
 
-    static void BuyButton(string a_name, GameObject a_parent, PackMarketController a_market, int a_packId)
+    static void BuyButton(string a_name, GameObject a_parent, int a_packId)
     {
-        Btn(a_name, a_parent, () => { a_market.Fill(a_packId); menu.GoToPackMarket(); }, "MENU_BUY");
+        Btn(a_name, a_parent, () => menu.GoToBuyPack(a_packId), "MENU_BUY");
     }
 
-    static void BuildMode(GameObject a_menu, PackMarketController a_market)
+    static void BuildMode(GameObject a_menu)
     {
         var s = Menu<ModeController>("Mode", a_menu, "MENU_MODE_TITLE");
         GameObject go = s.gameObject;
@@ -230,7 +231,7 @@ static partial class Scene
         s.gameObject1 = Obj("ModeLocked", go);
         s.controllers.Add(Add<Animator>(s.gameObject1));
         LocLabel("Survivor", s.gameObject1, "MENU_MODE_SURVIVOR_TITLE");
-        BuyButton("BuySurvivor", s.gameObject1, a_market, 4);
+        BuyButton("BuySurvivor", s.gameObject1, 4);
         s.gameObject12 = Obj("ModeBought", go);
         s.controllers.Add(Add<Animator>(s.gameObject12));
         LocLabel("Survivor", s.gameObject12, "MENU_MODE_SURVIVOR_TITLE");
