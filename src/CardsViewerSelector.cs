@@ -87,7 +87,7 @@ public class CardsViewerSelector : MonoBehaviour
                 card.currentMovement = StartCoroutine(card.GoToWithTime(card, 0.3f));   
             }, 0.5f * i);
 
-            compt += card.cardWidth;
+            compt -= card.cardWidth;
 
             // Hide removes these listeners, so calling Show again without Hide adds a second
             // handler to each card.
