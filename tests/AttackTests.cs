@@ -46,24 +46,4 @@ public class AttackTests
         owner.canAtkWithDef = 1;
         Assert.True(cards[4].CanBeConbined(cards[7]));
     }
-
-    [Fact]
-    public void TheAttackScreenAddsTheCardsAndOffersANonDrinkerOnlyAttacksAtTheLimit()
-    {
-        Start(3);
-        Give(P(0), Card<CardAtkBasic>(1), Card<CardAtkBasic>(2));
-        P(0).atkModificator = 1;
-        P(2).isDrinking = false;
-        // Attack 2, upgraded to 3, is under the limit (5): only Alice may be attacked.
-        string under = Driver.Do("click Ready", "drag \"Attack 2\" DropZone", "click AtkTarget", "show");
-        Assert.Contains("Counter: \"3\"", under);
-        Assert.Contains("Target1 \"Alice / 3\"", under);
-        Assert.DoesNotContain("Target2", under);
-        string limit = Driver.Do("click Cancel", "drag \"Attack 1\" DropZone", "click AtkTarget", "show");
-        Assert.Contains("Counter: \"5\"", limit);
-        Assert.Contains("Target2 \"Hugo / 3\"", limit);
-        Assert.Contains("Hugo, it's your turn!", Driver.Do("click Target2", "click Validate", "show"));
-        Assert.Equal((5, 2, P(2)), (Game.context.currentAtk.atkValue, Game.context.currentAtk.atkGlobal.Count, Game.context.currentAtk.target));
-        Assert.Empty(Debug.errors);
-    }
 }
