@@ -10,10 +10,17 @@ using UnityEngine;
 /// </summary>
 static class Driver
 {
-    /// <summary>A fresh process: empty scene and prefs, the text table not yet loaded, a fixed seed.</summary>
-    public static string Start(int a_seed = 1, bool a_pay = false)
+    /// <summary>
+    /// A fresh process: empty scene and prefs, the text table not yet loaded, a fixed seed; the
+    /// store owns a_owned.
+    /// </summary>
+    public static string Start(int a_seed = 1, bool a_pay = false, params string[] a_owned)
     {
         EngineLoop.Reset();
+        foreach (string id in a_owned)
+        {
+            UnityEngine.Purchasing.StoreStandIn.MarkPaid(id);
+        }
         Game.context = new Context();
         foreach (string field in new[] { "_isInit", "_isInLoading", "_currentLanguage" })
         {

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -25,14 +24,6 @@ public class StoreTests
         (a_byProduct ? new[] { "pack.normal", "pack.cards", "pack.country", "mode.survivor" }
             : new[] { Scene.packNormal, Scene.packCards, Scene.packCountry, Scene.modeSurvivor }.Select(x => x.name).ToArray())
         .Select(x => PlayerPrefs.GetString(x) == "True").ToArray();
-
-    /// <summary>The store owns these products; the scene's IappWidget hears it as at a start.</summary>
-    static void Restore(params string[] a_ids)
-    {
-        foreach (string id in a_ids)
-            StoreStandIn.MarkPaid(id);
-        typeof(IAPListener).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Object.FindObjectOfType<IappWidget>(), null);
-    }
 
     static string Packs(params string[] a_then)
     {
@@ -101,8 +92,7 @@ public class StoreTests
     {
         foreach (var (id, _, unlocks) in products)
         {
-            Driver.Start();
-            Restore(id);
+            Driver.Start(1, false, id);
             Assert.Equal(unlocks, Unlocked);
             Assert.Equal(unlocks, Saved(false));
             Assert.Equal(unlocks, Saved(true));
@@ -143,8 +133,7 @@ public class StoreTests
             (new string[0], (63, 5, 2, true)),
         })
         {
-            Driver.Start();
-            Restore("pack.all", "mode.survivor");
+            Driver.Start(1, false, "pack.all", "mode.survivor");
             Assert.Equal(expected, Play(toggles));
         }
         Assert.Empty(Debug.errors);
