@@ -538,12 +538,7 @@ static partial class Scene
         var countries = GameScreen<ScreenNewCountry>("NewCountries", a_ui);
         LocLabel("Message", countries.gameObject, "IG_SCREEN_NEW_COUNTRY");
         countries.locator = Obj("Countries", countries.gameObject).transform;
-        GameObject countryModel = Prefab("Country");
-        var c = Add<CountryDescriptionWidget>(countryModel);
-        c.countryIcon = Img("Icon", countryModel);
-        c.countryName = Label("Name", countryModel);
-        c.countryDescription = Label("Description", countryModel);
-        countries.model = c;
+        countries.model = CountryModel();
         Btn("Ok", countries.gameObject, countries.Hide, "IG_BTN_OK");
         u.newCountries = countries;
 

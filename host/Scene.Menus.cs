@@ -364,12 +364,7 @@ static partial class Scene
         s.countryCountText = Label("CountryCount", s.countryGameObject);
         s.countryParent = Obj("CountryList", s.countryGameObject).transform;
 
-        GameObject model = Prefab("Country");
-        var c = Add<CountryDescriptionWidget>(model);
-        c.countryIcon = Img("Icon", model);
-        c.countryName = Label("Name", model);
-        c.countryDescription = Label("Description", model);
-        s.countryModel = c;
+        s.countryModel = CountryModel();
 
         Btn("Back", go, s.OnBack, "MENU_BACK");
     }

@@ -224,6 +224,17 @@ static partial class Scene
         return i;
     }
 
+    /// <summary>The model of a country's line: icon, name and description.</summary>
+    public static CountryDescriptionWidget CountryModel()
+    {
+        GameObject model = Prefab("Country");
+        var c = Add<CountryDescriptionWidget>(model);
+        c.countryIcon = Img("Icon", model);
+        c.countryName = Label("Name", model);
+        c.countryDescription = Label("Description", model);
+        return c;
+    }
+
     /// <summary>A UI button calling a_action (use method groups of scene components so copies remap).</summary>
     public static Button Btn(string a_name, GameObject a_parent, UnityAction a_action = null, string a_labelKey = null)
     {
