@@ -25,6 +25,7 @@ static class Program
         while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null && Command(line))
         {
         }
+        PlayerPrefs.Save(); // Unity writes the prefs when the application quits
         return 0;
     }
 
@@ -381,7 +382,7 @@ static class Program
         Image image = a_go.GetComponent<Image>();
         if (image != null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name))
             return "image " + r + ": " + image.sprite.name;
-        if (a_go.GetComponent<DragNDrop>() != null)
+        if (a_go.GetComponent<DragNDrop>() != null || a_go.GetComponent<Draggable>() != null)
         {
             Vector2 p = ScreenPoint(a_go);
             return "draggable " + r + " at " + (int)p.x + "," + (int)p.y;
