@@ -4,7 +4,7 @@
 // The board lies on the table (y = 0), seen from above: one world unit is one screen pixel, screen x/y
 // are world x/z (x -540..540, z -960..960). Nearer the camera (higher y) wins a tap.
 //   z  800 opponents' panels          z  640 billboard         z 450 draw pile (left), discard pile (right)
-//   z  150 drop zone (and zoom, viewer) z -250 the screens' 3D buttons and counter   z -340 viewer's button
+//   z  150 drop zone (and zoom, viewer) z -250 the screens' 3D buttons and counter   z -340 viewer's button, attack target (right)
 //   z -500 the current hand           z -800 the current player's panel
 // Cards are dropped through the "DropZone" layer, target widgets through the "Player" layer.
 //
@@ -450,7 +450,23 @@ static partial class Scene
         Btn("Ready", u.playerTurn.gameObject, u.ResetGameElements, "IG_BTN_READY").onClick.AddListener(Indexed(u.playerTurn.gameObject, 0, u.playerTurn.OnChoice));
 
         var atk = GameScreen<ScreenSelectCardsAtk>("SelectAtk", a_ui);
-        atk.targetDraggable = TargetWidget(Obj("Target", atk.gameObject, new Vector3(0, CardY, -330)));
+        // The target hides itself on Awake; the scene holds it awakened and shown with its screen.
+        // Dropped on a panel it finishes the attack on that player, elsewhere it clears the target
+        // and finishes (cards on the board and no target: the table shakes).
+        TargetDraggableWidget target = atk.targetDraggable = TargetWidget(Obj("Target"));
+        target.transform.SetParent(atk.transform, false);
+        target.transform.localPosition = new Vector3(460, CardY, -350);
+        target.defaultPosition = target.transform.position;
+        target.gameObject.SetActive(true);
+        target.onDragStart.AddListener(() => atk.OnTargetSelectorDrag(target));
+        target.onDropSucess.AddListener(() =>
+        {
+            atk.OnTargetSelected(target);
+            atk.OnFinished();
+            target.drop.StopCoroutine(target.currentMovement);
+            target.Reset();
+        });
+        target.onDropFail.AddListener(() => { atk.OnTargetDeselected(target); atk.OnFinished(); });
         atk.buttonLeft = ScreenButton(atk.gameObject, "AtkPass", -270, atk.OnFinished, "IG_BTN_ATK_PASS");
         atk.buttonRight = ScreenButton(atk.gameObject, "AtkTarget", 270, atk.OnButtonClick, "IG_BTN_ATK_TARGET");
         atk.counter = Counter(atk.gameObject);

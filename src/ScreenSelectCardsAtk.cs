@@ -141,8 +141,25 @@ public class ScreenSelectCardsAtk : AScreenSimple< AtkSelected >
         RefreshHand(GameUI.Instance.hand.hand);
     }
 
+    /// <summary>
+    /// While the target is dragged, the players that the target button would offer can take it;
+    /// the chosen player shows as selected.
+    /// </summary>
     private void RefreshHand(AHandUI a_hand)
     {
+        if (a_hand.player == _callback.target)
+        {
+            a_hand.SetState(AHandUI.EPlayerState.SELECTED);
+        }
+        else if (_isDrag && a_hand.player != Game.context.currentPlayer && Game.context.GetAllPlayersInLife().Contains(a_hand.player)
+            && (a_hand.player.isDrinking || atk.atkValue >= Game.Instance.maxDrinkForNonDrinkingPlayer.Value))
+        {
+            a_hand.SetState(AHandUI.EPlayerState.SELECTABLE);
+        }
+        else
+        {
+            a_hand.SetState(AHandUI.EPlayerState.NOT_SELECTABLE);
+        }
     }
 
     /// <summary>
