@@ -6,9 +6,16 @@ public class CountryIndia : ACountry
 
     protected override void Apply(bool a_isPositive)
     {
-        // Draws two cards on both activation and deactivation, ignoring the flag.
-        _player.AddCard(Game.Instance.deck.DrawFirstCard());
-        _player.AddCard(Game.Instance.deck.DrawFirstCard());
+        // Draws two cards on both activation and deactivation, ignoring the flag; an empty deck
+        // gives nothing.
+        for (int i = 0; i < 2; i++)
+        {
+            ACard card = Game.Instance.deck.DrawFirstCard();
+            if (card != null)
+            {
+                _player.AddCard(card);
+            }
+        }
         onContextChanged.Raise();
     }
 }

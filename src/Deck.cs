@@ -5,7 +5,7 @@ using Random = UnityEngine.Random;
 
 /// <summary>
 /// Holds live cards in _cards and drawn or removed cards in _removedCards; when isInfinite, draws
-/// refill from the removed pile.
+/// refill from the removed cards that were discarded.
 /// </summary>
 public class Deck : MonoBehaviour 
 {
@@ -112,22 +112,27 @@ public class Deck : MonoBehaviour
    {
       ACard card = null;
       
-      // Recycles only when the deck is empty; if the removed pile is empty too, this returns null.
+      // Recycles only when the deck is empty: the discarded cards leave the discard pile and come
+      // back, held cards stay held; with nothing discarded, this returns null.
       if (_cards.Count == 0 && isInfinite) 
       {
          foreach (var rCard in _removedCards)
          {
-            _cards.Add(rCard);
+            if (Game.context.cemetery.Contains(rCard))
+            {
+               Game.context.cemetery.RemoveCard(rCard);
+               _cards.Add(rCard);
+            }
          }
-         _removedCards.Clear();
+         _removedCards.RemoveAll(x => _cards.Contains(x));
          ShuffleAllCards();
       }
 
       if (_cards.Count != 0) 
       {
          card = _cards[0];
-         // Moves the drawn card to the removed pile, which feeds the next refill in an infinite
-         // deck.
+         // Moves the drawn card to the removed pile; once discarded, it feeds the next refill in an
+         // infinite deck.
          RemoveCard(card);
       }
 

@@ -426,6 +426,7 @@ public class Game : MonoBehaviour
                 if (canStop)
                 {
                     this.gameInterface.playerIsDead.Show(this.OnCleanBoard, context.currentPlayer);
+                    _playersLastTurn.Remove(context.currentPlayer);
                 }
                 else
                 {
@@ -1099,6 +1100,11 @@ public class CemeteryL
             result = _cards[_cards.Count - 1];
         }
         return result;
+    }
+
+    public bool Contains(ACard a_card)
+    {
+        return _cards.Contains(a_card);
     }
 
     public void AddCard(ACard a_card)

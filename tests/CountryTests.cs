@@ -56,6 +56,11 @@ public class CountryTests
         Assert.Equal(lives + 1, bob.lifePoint);
         Assert.Equal(cards + 2, bob.GetCards<ACard>().Count);
         Assert.Equal(deck - 2, C.deck.CountCards);
+        // From an empty deck, India gives nothing.
+        C.deck.currentDeck.Clear();
+        cards = P(1).GetCards<ACard>().Count;
+        P(1).AddCountry(Of(typeof(CountryIndia)));
+        Assert.Equal(cards, P(1).GetCards<ACard>().Count);
         var all = modifiers.Select(x => x.country).Append(typeof(CountryCanadian)).Append(typeof(CountryIndia));
         Assert.Equal(Deck.GetComponentsInChildren<ACountry>().Select(x => x.GetType()).OrderBy(x => x.Name), all.OrderBy(x => x.Name));
     }

@@ -38,13 +38,16 @@ public class DeckTests
     {
         Deck deck = MakeDeck(2);
         deck.isInfinite = true;
+        Game.context = new Context();
         ACard first = deck.DrawFirstCard();
-        ACard second = deck.DrawFirstCard();
+        ACard held = deck.DrawFirstCard();
+        Game.context.cemetery.AddCard(first);
 
         Assert.True(deck.IsThereCardsEnougth(1));
-        ACard again = deck.DrawFirstCard();
-        Assert.True(again == first || again == second);
-        Assert.Equal(1, deck.CountCards);
+        // Only the discarded card comes back, and it leaves the discard pile; the held one does not.
+        Assert.Equal(first, deck.DrawFirstCard());
+        Assert.Equal((0, 0), (deck.CountCards, Game.context.cemetery.CountCards));
+        Assert.Null(deck.DrawFirstCard());
     }
 
     [Fact]

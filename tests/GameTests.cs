@@ -89,7 +89,10 @@ public class GameTests
         // Alice out, Hugo on his last life: Iris's attack ends the game.
         P(1).RemoveLifePoint(2);
         P(2).RemoveLifePoint(2);
-        Driver.Do("click Ready", "click SpecialFinish", "drag \"Attack 1\" DropZone", "click AtkTarget", "click Target1", "click Validate", "click Ready", "click LoseLife");
+        Driver.Do("click Ready", "click SpecialFinish", "drag \"Attack 1\" DropZone");
+        // The target dropped off the panels: no target, the screen stays; dropped on Hugo, he is attacked.
+        Assert.Equal("SelectAtk", Then("drag Target DeckCount"));
+        Driver.Do("drag Target Hugo", "click Ready", "click LoseLife");
         Assert.Contains("Iris wins the game!", Show());
         Assert.Equal("Home", Then("click Home"));
         Assert.Empty(Debug.errors);
@@ -164,12 +167,17 @@ public class GameTests
         Assert.Equal("PlayerHasEpidemy", Then("click Ready"));
         Assert.Equal("PlayerIsDead", Then("click LoseLife"));
         Assert.Equal((9, 5), (C.deck.CountCards, P(0).GetCards<ACard>().Count));
-        // Alice, next, dies the same way: Hugo is left alone and wins.
+        // Alice, next, and Hugo can't play; Iris's seat is skipped from then on.
         Assert.Contains("Alice, it's your turn!", Driver.Do("click Ok", "show"));
+        Give(P(1));
+        Give(P(2));
+        Driver.Do("click Ready", "click Ok", "click Ready", "click SpecialFinish");
+        Assert.Contains("Alice, it's your turn!", Show());
+        // Alice dies the same way: Hugo is left alone and wins.
         Sick(P(1), P(2), 1);
         Assert.Equal("GameIsFinished", Then("click Ready", "click LoseLife"));
         Assert.Contains("Hugo wins the game!", Show());
-        Assert.Equal(9, C.deck.CountCards);
+        Assert.Equal(7, C.deck.CountCards);
     }
 
     [Fact]
@@ -181,7 +189,7 @@ public class GameTests
         Give(P(1), mirror);
         P(0).RemoveLifePoint(3);
         Attack(P(1), Card<CardAtkBasic>(2));
-        Assert.Contains("Mirror! The attack of Alice goes back to Iris.", Driver.Do("click Ready", "click PlayDef", "drag Mirror DropZone", "click DefPlay", "click Ready", "show"));
+        Assert.Contains("Mirror! Alice sends the attack back to Iris.", Driver.Do("click Ready", "click PlayDef", "drag Mirror DropZone", "click DefPlay", "click Ready", "show"));
         Assert.True(C.cemetery.GetLastCard() == mirror);
         Assert.Equal("NoCardDef", Then("click Ok"));
         Assert.Contains("Alice wins the game!", Driver.Do("click LoseLife", "show"));
