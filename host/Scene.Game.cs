@@ -650,7 +650,6 @@ static partial class Scene
         }
         Set(a_selector, "selectButtons", buttons);
         Button validate = Btn("Validate", go, a_validate, "IG_BTN_VALIDATE");
-        validate.interactable = false;
         Set(a_selector, "validateButton", validate);
         Btn("Cancel", go, a_close, "IG_BTN_CANCEL");
         go.SetActive(false);

@@ -84,7 +84,8 @@ public abstract class ACard : MonoBehaviour, IComparable<ACard>
         // core cards (basic attack, combo, basic defense) are sorted by value
         if (this.order == (int)EOrder.BASIC || this.order == (int)EOrder.COMBO || this.order == (int)EOrder.DEF)
         {
-            return this.value.CompareTo(x.value);
+            if (this.value != x.value)
+                return this.value.CompareTo(x.value);
         }
 
         // if order it's the same we sort by name

@@ -15,13 +15,13 @@ public abstract class ACardDefSpecial : ACardDef
     public string cardName = string.Empty;
     protected override string _name
     {
-        get { return LocalizationManager.Localize(cardName); }
+        get { return cardName; }
     }
 
     public string cardDesc = string.Empty;
     protected override string _description
     {
-        get { return Compute(LocalizationManager.Localize(cardDesc)); }
+        get { return cardDesc; }
     }
 
     public override bool isSolo

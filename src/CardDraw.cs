@@ -42,7 +42,7 @@ public class CardDraw : ACardSpecial
 
     public override bool isUpgraded
     {
-        get { return cardToDraw != value; }
+        get { return owner != null && owner.drawCardSpecialModificator != 0; }
     }
 
     public override void Play(System.Action a_onFinishedCallback, List<Player> a_targets)

@@ -297,12 +297,12 @@ public class CardUI : Draggable, System.IComparable
 
         _powers.Clear();
         
+        foreach (var power in powerGems)
+        {
+            power.gameObject.SetActive(false);
+        }
         if (_card is ACardSpecial)
         {
-            foreach (var power in powerGems)
-            {
-                power.gameObject.SetActive(false);
-            }
             // With extension cards on, one widget and gem per power point, up to the number of
             // sockets. Otherwise a special card always shows exactly one.
             if (Game.Instance.extensionCards.Value)

@@ -170,6 +170,12 @@ public class CardsViewerSelector : MonoBehaviour
         {
             onAnimationLaunched.Invoke();
         }
+
+        // With no card left to move back, nothing calls OnCardAnimationFinished: finish here.
+        if (_cards.Count == 0 && onFinish != null)
+        {
+            onFinish.Invoke();
+        }
         
         for (int i = 0; i < _cards.Count; i++)
         {

@@ -78,7 +78,7 @@ public class Draggable : MonoBehaviour
 
 	internal static bool isTouchEnd
 	{
-		get { return (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended); }
+		get { return (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)); }
 	}
 
 	protected virtual void OnStartDrag()

@@ -238,9 +238,11 @@ public class DropZoneUI : DropZone
 				{
 					foreach(CardUI _tmpCard in _card.LinkedChilds)
 					{
+						_tmpCard.DetachChild();
 						GameUI.Instance.hand.AddCard(_tmpCard);
 					}
 					RemoveCard(_card);
+					_card.DetachChild();
 					GameUI.Instance.hand.AddCard(_card);
 				}
 			}
@@ -293,9 +295,8 @@ public class DropZoneUI : DropZone
 				}
 				else
 				{
-					// Chained cards sit one offset from the base card's target position, not from
-					// the card before them.
-					_position = _cards[index].objectivePosition + _cards[index].underCardsDisplacement;
+					// Each chained card sits one more offset from the base card's target position.
+					_position = _cards[index].objectivePosition + _cards[index].underCardsDisplacement * indexChild;
 				}
 				_childCard.defaultPosition			= _position;
 				_childCard.objectivePosition		= _position;

@@ -12,6 +12,7 @@ public class EventTrigger3D : MonoBehaviour
 	{
 		if(Draggable.isTouchBegan)
 		{
+			_focusElement = null;
 			Vector2 inputPosition = (Vector2)Draggable.inputPosition;
 			RaycastHit hit = new RaycastHit();
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);

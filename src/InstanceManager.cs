@@ -87,7 +87,7 @@ public abstract class InstanceManager<T> : MonoBehaviour where T : InstanceManag
 				Debug.Log(instanceName + " already exist !");
 			}
 			else {
-				Instance.Init();
+				_instance = Instance;
 			}
 		}
 	}

@@ -104,11 +104,11 @@ public class LocalizationManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only valid once a language has been set.
+	/// Null until a language has been set.
 	/// </summary>
 	public static string GetCurrentLanguage()
 	{
-		return _currentLanguage.key;
+		return _currentLanguage != null ? _currentLanguage.key : null;
 	}
 
 	public static List<string> GetAllLanguages()

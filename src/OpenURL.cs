@@ -33,7 +33,7 @@ public class OpenURL : MonoBehaviour
 		urlOverrided = urlsOverrided.Find(x => x.support == ESupport.Android);
 #elif UNITY_IOS
 		urlOverrided = urlsOverrided.Find(x => x.support == ESupport.iOS);
-#elif UNITY_WIN
+#elif UNITY_STANDALONE_WIN
 		urlOverrided = urlsOverrided.Find(x => x.support == ESupport.Win);
 #else
 		urlOverrided = urlsOverrided.Find(x => x.support == ESupport.Mac);

@@ -11,14 +11,11 @@ public class PlatformDependent : MonoBehaviour
 	{
 		#if UNITY_EDITOR
 			gameObject.SetActive(editor);
-		#endif
-		#if UNITY_STANDALONE || UNITY_WEBGL
+		#elif UNITY_STANDALONE || UNITY_WEBGL
 			gameObject.SetActive(pc);
-		#endif
-		#if UNITY_ANDROID
+		#elif UNITY_ANDROID
 			gameObject.SetActive(android);
-		#endif 
-		#if UNITY_IOS
+		#elif UNITY_IOS
 			gameObject.SetActive(ios);
 		#endif
 	}

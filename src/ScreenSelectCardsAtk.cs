@@ -163,7 +163,7 @@ public class ScreenSelectCardsAtk : AScreenSimple< AtkSelected >
     }
 
     /// <summary>
-    /// Rebuilt on every read, so each access plays every special attack card on the board again.
+    /// Rebuilt on every read from the cards on the board; their sounds play only in OnFinished.
     /// </summary>
     private AtkFinal atk
     {
@@ -177,11 +177,6 @@ public class ScreenSelectCardsAtk : AScreenSimple< AtkSelected >
                 if (_card.linkedCardAfter != null)
                 {
                     combo.cardCombo = _card.linkedCardAfter.card;
-                }
-
-                if (_card.card is ACardAtkSpecial)
-                {
-                    (_card.card as ACardAtkSpecial).Play();
                 }
 
                 lAtk.atkGlobal.Add(combo);

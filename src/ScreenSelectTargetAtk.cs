@@ -138,7 +138,7 @@ public class ScreenSelectTargetAtk : AScreenSimple<AtkSelected>
     }
 
     /// <summary>
-    /// Rebuilt on every read, so each access plays every special attack card on the board again.
+    /// Rebuilt on every read from the cards on the board; their sounds play only in OnFinished.
     /// </summary>
     private AtkFinal atk
     {
@@ -152,11 +152,6 @@ public class ScreenSelectTargetAtk : AScreenSimple<AtkSelected>
                 if (_card.linkedCardAfter != null)
                 {
                     combo.cardCombo = _card.linkedCardAfter.card;
-                }
-
-                if (_card.card is ACardAtkSpecial)
-                {
-                    (_card.card as ACardAtkSpecial).Play();
                 }
 
                 lAtk.atkGlobal.Add(combo);

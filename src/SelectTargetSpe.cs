@@ -92,8 +92,8 @@ public class SelectTargetSpe : MonoBehaviour
         this.isNeedle = GameUI.Instance.dropZone._cards[0].card is CardNeedle;
 
         listPlayerSelectable = potentialTarget;
-        gameObject.SetActive(true);
         numTargetRequiered = nbTargets;
+        gameObject.SetActive(true);
         txt.text = LocalizationManager.Localize(key);
         txt.text = txt.text.Replace("{0}", numTargetRequiered.ToString());
         previousScreen = screenSimple;

@@ -111,6 +111,8 @@ public class MenuJobTests
         Assert.Contains("text SleepText:", shown);
         Assert.Contains("text CountryCount#1: \"1\"", shown);
         Assert.Contains(LocalizationManager.Localize(players[1].GetCountries()[0].name), shown);
+        // A press that starts off the panel and ends on it is no tap.
+        Assert.DoesNotContain("== PlayerDisplay ==", Driver.Do("click Back", "drag Hint " + players[1].name, "show"));
         Assert.Empty(Debug.errors);
     }
 

@@ -60,7 +60,18 @@ public class SpecialCardTests
         Give<CardSleep>(P(0));
         Give<CardMeteor>(P(0));
         OnTop<CardDefBasic>();
-        Driver.Do("click Ready", "drag Sleep DropZone", "click SpecialPlay", "click Target1", "click Validate", "wait 1");
+        Driver.Do("click Ready");
+        // A touch on the card that the system cancels ends there: a later gesture elsewhere moves nothing.
+        Vector3 sleep = Camera.main.WorldToScreenPoint(Scene.gameUI.hand._cards.First(x => x.card is CardSleep).transform.position);
+        foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Canceled })
+        {
+            Input.SetTouch(sleep, phase);
+            EngineLoop.Frame();
+        }
+        Input.ClearTouch();
+        Driver.Do("drag Hint DropZone");
+        Assert.Empty(Scene.gameUI.dropZone.cards);
+        Driver.Do("drag Sleep DropZone", "click SpecialPlay", "click Target1", "click Validate", "wait 1");
 
         Assert.Same(P(0), P(1).sleep.source);
         Assert.IsType<CardSleep>(C.cemetery.GetLastCard());
@@ -265,7 +276,12 @@ public class SpecialCardTests
         var bomb = Give<CardAtomicBomb>(P(0));
         Driver.Do("click Ready", "click SpecialFinish");
         P(0).AddCountry(Country<CountrySouthAfrica>());
-        Driver.Do("drag \"Blue card\" DropZone", "click AtkTarget", "click Target1", "click Validate");
+        Driver.Do("drag \"Blue card\" DropZone");
+        // Opening the target chooser with a non-drinker at the table plays no card's sound yet.
+        P(2).isDrinking = false;
+        Scene.gameUI.selectCardAtk.OnButtonClick();
+        Assert.DoesNotContain(AudioManager.Instance.GetComponentsInChildren<AudioSource>(), x => x.isPlaying && x.clip.name == "SoundBLUE_CARD");
+        Driver.Do("click Target1", "click Validate");
         Assert.Equal(-2, C.currentAtk.atkValue);
         Assert.Contains("Bob makes Hugo empty 2 full", Driver.Do("click Ready", "show"));
 
