@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 using static SpecialCardTests;
 
-/// <summary>Job 9: what each country does while held, the countries' deck, the new countries screen.</summary>
+/// <summary>What each country does while held, the countries' deck, the new countries screen.</summary>
 public class CountryTests
 {
     static Context C => Game.context;
@@ -80,7 +80,7 @@ public class CountryTests
     }
 
     [Fact]
-    public void JobNewCountriesScreenShowsTheCountryWon()
+    public void NewCountriesScreenShowsTheCountryWon()
     {
         NewGame(2, a_country: true);
         ACountry start = P(0).GetCountries().Single();

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7 (a game) and 11 (cards viewer) and Game's turn rules, through the host's scene.</summary>
+/// <summary>A game, the cards viewer and Game's turn rules, through the host's scene.</summary>
 public class GameTests
 {
     static Game G => Scene.game;

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 2 through the host's scene; the language table's rules.</summary>
+/// <summary>The language choice through the host's scene; the language table's rules.</summary>
 public class LanguageTests
 {
     static void Row(int a_line, params string[] a_words)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 8: each special card's rule and effect, on the cards of the host's scene.</summary>
+/// <summary>Each special card's rule and effect, on the cards of the host's scene.</summary>
 public class SpecialCardTests
 {
     static Context C => Game.context;
@@ -53,7 +53,7 @@ public class SpecialCardTests
     }
 
     [Fact]
-    public void JobPlaysSleepOnAPlayerFromTheHand()
+    public void SleepIsPlayedOnAPlayerFromTheHand()
     {
         NewGame();
         P(0).ResetCards();

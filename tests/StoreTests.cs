@@ -4,7 +4,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 4 and 5 through the host's scene: packs and mode screens, market, purchases, restore; the deck each choice gives.</summary>
+/// <summary>Packs, mode and buying through the host's scene: packs and mode screens, market, purchases, restore; the deck each choice gives.</summary>
 public class StoreTests
 {
     /// <summary>Each product, its buy button, and what it unlocks (normal, cards, country, survivor).</summary>

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 3, 6, 10, 12, 13, 14 through the host's scene; the home's player rules and the clip orders.</summary>
-public class MenuJobTests
+/// <summary>Start, players, rules pages, player display, sound, camera, drag, links and the pay example through the host's scene; the home's player rules and the clip orders.</summary>
+public class MenuTests
 {
     static AudioSource Playing(string a_clip) => AudioManager.Instance.GetComponentsInChildren<AudioSource>().SingleOrDefault(x => x.isPlaying && x.clip.name == a_clip);
 
