@@ -409,9 +409,9 @@ static class Program
     static string Card(CardUI a_card)
     {
         // A face-down card to pick is named by its place in the row (?1, ?2...), not by what it is.
-        int hidden = GameUI.Instance.viewerSelector._cards.IndexOf(a_card);
-        if (hidden >= 0 && a_card.objectiveRotation.z == 180f)
-            return "?" + (hidden + 1) + " [face down]";
+        int rowIndex = GameUI.Instance.viewerSelector._cards.IndexOf(a_card);
+        if (rowIndex >= 0 && a_card.objectiveRotation.z == 180f)
+            return "?" + (rowIndex + 1) + " [face down]";
         var s = new StringBuilder(Ref(a_card.gameObject));
         if (a_card.card != null && a_card.card.value >= 0 && !(a_card.card is ACardSpecial))
             s.Append(" (").Append(a_card.card.value).Append(')');

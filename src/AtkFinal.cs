@@ -43,9 +43,9 @@ public class AtkFinal
         get
         {
             var val = 0;
-            foreach (var tmpAtk in defGlobal)
+            foreach (var tmpDef in defGlobal)
             {
-                val += tmpAtk.value;
+                val += tmpDef.value;
             }
             return val;
         }

@@ -54,14 +54,14 @@ public class CardUI : Draggable, System.IComparable
         get
         {
             Refresh();
-            float size = this.size.width;
-            size /= this.card.transform.localScale.x;
+            float width = this.size.width;
+            width /= this.card.transform.localScale.x;
             if (dashedLine.activeSelf)
             {
-                size += Math.Abs(underCardsDisplacement.x);
+                width += Math.Abs(underCardsDisplacement.x);
             }
 
-            return size;
+            return width;
         }
     }
 

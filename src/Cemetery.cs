@@ -15,10 +15,10 @@ public class Cemetery : MonoBehaviour
 		new WaitAndLaunch(this, 
 			() => 
 			{
-				GameObject _girlUIObject = Instantiate(model.gameObject);
-				_girlUIObject.transform.SetParent(drawLocator, false);
-				DrawCardWidget _girlUI = _girlUIObject.GetComponent<DrawCardWidget>();
-				_girlUI.Fill(a_card, a_onAnimationFinished);
+				GameObject widgetObject = Instantiate(model.gameObject);
+				widgetObject.transform.SetParent(drawLocator, false);
+				DrawCardWidget widget = widgetObject.GetComponent<DrawCardWidget>();
+				widget.Fill(a_card, a_onAnimationFinished);
 			}, a_delay, true);
 		Refresh();
 	}

@@ -64,9 +64,9 @@ public class Countries : MonoBehaviour
         for (int index = 0; index < size - 1; ++index)
         {
             int randomIndex = Random.Range(index, size);
-            ACountry tmpCard = a_data[index];
+            ACountry tmpCountry = a_data[index];
             a_data[index] = a_data[randomIndex];
-            a_data[randomIndex] = tmpCard;
+            a_data[randomIndex] = tmpCountry;
         }
 
         return a_data;

@@ -60,9 +60,9 @@ public class Deck : MonoBehaviour
          {
             for (var i = 0; i < data.count; i++)
             {
-               var gameObject = Instantiate(data.card.gameObject);
-               gameObject.transform.SetParent(transform, false);
-               var card = gameObject.GetComponent<ACard>();
+               var cardObject = Instantiate(data.card.gameObject);
+               cardObject.transform.SetParent(transform, false);
+               var card = cardObject.GetComponent<ACard>();
                _cards.Add(card);
             }
          }

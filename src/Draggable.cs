@@ -145,12 +145,12 @@ public class Draggable : MonoBehaviour
 			if (Physics.Raycast(ray, out hit))
 			{
 				// object detected
-				Draggable _test = hit.collider.gameObject.GetComponent<Draggable>();
-				if(_test == null)
+				Draggable hitDraggable = hit.collider.gameObject.GetComponent<Draggable>();
+				if(hitDraggable == null)
 				{
-					_test = hit.collider.gameObject.GetComponentInParent<Draggable>();
+					hitDraggable = hit.collider.gameObject.GetComponentInParent<Draggable>();
 				}
-				if(_test == this)
+				if(hitDraggable == this)
 				{
 					this._inputDown = DateTime.Now;
 					this._deltaMove = 0;
@@ -240,15 +240,15 @@ public class Draggable : MonoBehaviour
 		}
 		foreach(RaycastHit hit in hits)
 		{
-			DropZone _test = hit.collider.gameObject.GetComponent<DropZone>();
-			if(_test == null)
+			DropZone hitZone = hit.collider.gameObject.GetComponent<DropZone>();
+			if(hitZone == null)
 			{
-				_test = hit.collider.gameObject.GetComponentInParent<DropZone>();
+				hitZone = hit.collider.gameObject.GetComponentInParent<DropZone>();
 			}
 			// The first hit whose zone accepts the object wins; later hits are ignored.
-			if(_test != null && _test.IsValid(this))
+			if(hitZone != null && hitZone.IsValid(this))
 			{
-				_drop = _test;
+				_drop = hitZone;
 				_drop.DropAction(this);
 				if(onDropSucess != null)
 				{
@@ -288,14 +288,14 @@ public class Draggable : MonoBehaviour
 		}
 		foreach(RaycastHit hit in hits)
 		{
-			DropZone _test = hit.collider.gameObject.GetComponent<DropZone>();
-			if(_test == null)
+			DropZone hitZone = hit.collider.gameObject.GetComponent<DropZone>();
+			if(hitZone == null)
 			{
-				_test = hit.collider.gameObject.GetComponentInParent<DropZone>();
+				hitZone = hit.collider.gameObject.GetComponentInParent<DropZone>();
 			}
-			if(_test != null && _test.IsValid(this))
+			if(hitZone != null && hitZone.IsValid(this))
 			{
-				_drop = _test;
+				_drop = hitZone;
 				_drop.DropAction(this);
 				if(onDropSucess != null)
 				{
@@ -358,18 +358,18 @@ public class Draggable : MonoBehaviour
 					if(a_object.objectivePositionApply.z > 0)
 						position.z = Mathf.Lerp(basePosition.z, a_object.objectivePosition.z, currentPercent);
 					a_object.transform.position = position;
-					position = a_object.transform.localScale;
-					position.x = Mathf.Lerp(baseScale.x, a_object.objectiveScale.x, currentPercent);
-					position.y = Mathf.Lerp(baseScale.y, a_object.objectiveScale.y, currentPercent);
-					position.z = Mathf.Lerp(baseScale.z, a_object.objectiveScale.z, currentPercent);
-					a_object.transform.localScale = position;
+					Vector3 scale = a_object.transform.localScale;
+					scale.x = Mathf.Lerp(baseScale.x, a_object.objectiveScale.x, currentPercent);
+					scale.y = Mathf.Lerp(baseScale.y, a_object.objectiveScale.y, currentPercent);
+					scale.z = Mathf.Lerp(baseScale.z, a_object.objectiveScale.z, currentPercent);
+					a_object.transform.localScale = scale;
 					// Euler angles are lerped per axis, so a turn across 0/360 goes the long way
 					// round.
-					position = a_object.transform.rotation.eulerAngles;
-					position.x = Mathf.Lerp(baseRotation.x, a_object.objectiveRotation.x, currentPercent);
-					position.y = Mathf.Lerp(baseRotation.y, a_object.objectiveRotation.y, currentPercent);
-					position.z = Mathf.Lerp(baseRotation.z, a_object.objectiveRotation.z, currentPercent);
-					a_object.transform.rotation = Quaternion.Euler(position);
+					Vector3 rotation = a_object.transform.rotation.eulerAngles;
+					rotation.x = Mathf.Lerp(baseRotation.x, a_object.objectiveRotation.x, currentPercent);
+					rotation.y = Mathf.Lerp(baseRotation.y, a_object.objectiveRotation.y, currentPercent);
+					rotation.z = Mathf.Lerp(baseRotation.z, a_object.objectiveRotation.z, currentPercent);
+					a_object.transform.rotation = Quaternion.Euler(rotation);
 					currentDuration += Time.deltaTime;
 				}
 				yield return new WaitForEndOfFrame();
@@ -418,16 +418,16 @@ public class Draggable : MonoBehaviour
 					if(a_object.objectivePositionApply.z > 0)
 						position.z = Mathf.Lerp(basePosition.z, a_object.objectivePosition.z, currentPercent);
 					a_object.transform.position = position;
-					position = a_object.transform.localScale;
-					position.x = Mathf.Lerp(baseScale.x, a_object.objectiveScale.x, currentPercent);
-					position.y = Mathf.Lerp(baseScale.y, a_object.objectiveScale.y, currentPercent);
-					position.z = Mathf.Lerp(baseScale.z, a_object.objectiveScale.z, currentPercent);
-					a_object.transform.localScale = position;
-					position = a_object.transform.rotation.eulerAngles;
-					position.x = Mathf.Lerp(baseRotation.x, a_object.objectiveRotation.x, currentPercent);
-					position.y = Mathf.Lerp(baseRotation.y, a_object.objectiveRotation.y, currentPercent);
-					position.z = Mathf.Lerp(baseRotation.z, a_object.objectiveRotation.z, currentPercent);
-					a_object.transform.rotation = Quaternion.Euler(position);
+					Vector3 scale = a_object.transform.localScale;
+					scale.x = Mathf.Lerp(baseScale.x, a_object.objectiveScale.x, currentPercent);
+					scale.y = Mathf.Lerp(baseScale.y, a_object.objectiveScale.y, currentPercent);
+					scale.z = Mathf.Lerp(baseScale.z, a_object.objectiveScale.z, currentPercent);
+					a_object.transform.localScale = scale;
+					Vector3 rotation = a_object.transform.rotation.eulerAngles;
+					rotation.x = Mathf.Lerp(baseRotation.x, a_object.objectiveRotation.x, currentPercent);
+					rotation.y = Mathf.Lerp(baseRotation.y, a_object.objectiveRotation.y, currentPercent);
+					rotation.z = Mathf.Lerp(baseRotation.z, a_object.objectiveRotation.z, currentPercent);
+					a_object.transform.rotation = Quaternion.Euler(rotation);
 					currentDuration += Time.deltaTime;
 				}
 				yield return new WaitForEndOfFrame();

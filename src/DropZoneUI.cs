@@ -94,16 +94,16 @@ public class DropZoneUI : DropZone
 		RaycastHit hit = new RaycastHit();
 		if (Physics.Raycast(ray, out hit))
 		{
-			CardUI _test = hit.collider.gameObject.GetComponentInParent<CardUI>();
-			if(_test != null && _test != a_target)
+			CardUI hitCard = hit.collider.gameObject.GetComponentInParent<CardUI>();
+			if(hitCard != null && hitCard != a_target)
 			{
 				//We test if it can be combined
-				if(_test.LinkedChilds.Count > 0)
+				if(hitCard.LinkedChilds.Count > 0)
 				{
 					//We search the last linked card
-					_test = _test.LinkedChilds.Find(x => x.linkedCardAfter == null);
+					hitCard = hitCard.LinkedChilds.Find(x => x.linkedCardAfter == null);
 				}
-				if(_test.card.CanBeConbined(_target.card))
+				if(hitCard.card.CanBeConbined(_target.card))
 				{
 					return base.IsValid(a_target);
 				}
@@ -148,12 +148,12 @@ public class DropZoneUI : DropZone
 				{
 					if(_card.card is CardAtkBasic)
 					{
-						CardAtkBasic _giCard = _card.card as CardAtkBasic;
-						if (_giCard.isUpgraded) continue;
+						CardAtkBasic atkCard = _card.card as CardAtkBasic;
+						if (atkCard.isUpgraded) continue;
 						// Strictly greater value wins, so of equal values the first one listed is
 						// kept.
-						if (_giCard.value <= tmpPotency) continue;
-						tmpPotency				= _giCard.value;
+						if (atkCard.value <= tmpPotency) continue;
+						tmpPotency				= atkCard.value;
 						_linkedCardAtk		= _card;
 					}
 				}
@@ -169,42 +169,42 @@ public class DropZoneUI : DropZone
 		RaycastHit hit = new RaycastHit();
 		if (Physics.Raycast(ray, out hit))
 		{
-			CardUI _test = hit.collider.gameObject.GetComponentInParent<CardUI>();
-			if(_test != null && _test != a_target)
+			CardUI hitCard = hit.collider.gameObject.GetComponentInParent<CardUI>();
+			if(hitCard != null && hitCard != a_target)
 			{
 				//We test if it can be combined
-				if(_test.LinkedChilds.Count > 0)
+				if(hitCard.LinkedChilds.Count > 0)
 				{
 					//We search the last linked card
-					_test = _test.LinkedChilds.Find(x => x.linkedCardAfter == null);
+					hitCard = hitCard.LinkedChilds.Find(x => x.linkedCardAfter == null);
 				}
-				if(_test.card.CanBeConbined(_target.card))
+				if(hitCard.card.CanBeConbined(_target.card))
 				{
 					if(_target.card is ACardSpecial)
 					{
 						// Powers of the dropped special card, the target special and the dropped
 						// card's children are summed and checked against the playable cost.
-						int pourcentage		= (_target.card as ACardSpecial).power;
-						if(_test.card is ACardSpecial)
+						int totalPower		= (_target.card as ACardSpecial).power;
+						if(hitCard.card is ACardSpecial)
 						{
-							pourcentage		+= (_test.card as ACardSpecial).power;
+							totalPower		+= (hitCard.card as ACardSpecial).power;
 							foreach(CardUI _card in _target.LinkedChilds)
 							{
 								if(_card.card is ACardSpecial)
 								{
-									pourcentage		+= (_card.card as ACardSpecial).power;
+									totalPower		+= (_card.card as ACardSpecial).power;
 								}
 							}
 						}
-						if(GameUI.Instance.selectCardSpecial.CanPlayCost(pourcentage))
+						if(GameUI.Instance.selectCardSpecial.CanPlayCost(totalPower))
 						{
-							this.AddCard(_target, _test);
+							this.AddCard(_target, hitCard);
 							return;
 						}
 					}
 					else
 					{
-						this.AddCard(_target, _test);
+						this.AddCard(_target, hitCard);
 						return;
 					}
 				}

@@ -49,9 +49,9 @@ public class EventManager : InstanceManager<EventManager>
         {
             // A listener that registers or unregisters for the same trigger while it runs changes
             // the list mid-loop and throws.
-            foreach (var list in Instance._triggers[a_eventName])
+            foreach (var listener in Instance._triggers[a_eventName])
             {
-                list.Invoke();
+                listener.Invoke();
             }
         }
     }

@@ -19,14 +19,14 @@ public class EventTrigger3D : MonoBehaviour
 			if (Physics.Raycast(ray, out hit))
 			{
 				// object detected
-				Button3D _test = hit.collider.gameObject.GetComponent<Button3D>();
-				if(_test == null)
+				Button3D hitButton = hit.collider.gameObject.GetComponent<Button3D>();
+				if(hitButton == null)
 				{
-					_test = hit.collider.gameObject.GetComponentInParent<Button3D>();
+					hitButton = hit.collider.gameObject.GetComponentInParent<Button3D>();
 				}
-				if(_test != null)
+				if(hitButton != null)
 				{
-					_focusElement				= _test;
+					_focusElement				= hitButton;
 				}
 			}
 		}
@@ -38,14 +38,14 @@ public class EventTrigger3D : MonoBehaviour
 			if (Physics.Raycast(ray, out hit))
 			{
 				// object detected
-				Button3D _test = hit.collider.gameObject.GetComponent<Button3D>();
-				if(_test == null)
+				Button3D hitButton = hit.collider.gameObject.GetComponent<Button3D>();
+				if(hitButton == null)
 				{
-					_test = hit.collider.gameObject.GetComponentInParent<Button3D>();
+					hitButton = hit.collider.gameObject.GetComponentInParent<Button3D>();
 				}
-				if(_test != null)
+				if(hitButton != null)
 				{
-					if(_focusElement == _test)
+					if(_focusElement == hitButton)
 					{
 						_focusElement.onClick.Invoke();
 					}

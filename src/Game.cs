@@ -206,13 +206,13 @@ public class Game : MonoBehaviour
     /// </summary>
     private void Shuffle<T>(List<T> a_array)
     {
-        int i = a_array.Count;
-        for (int x = i - 1, j = 0; j < x; j++)
+        int count = a_array.Count;
+        for (int last = count - 1, j = 0; j < last; j++)
         {
-            int k = UnityEngine.Random.Range(j, i);
+            int randomIndex = UnityEngine.Random.Range(j, count);
             var tmp = a_array[j];
-            a_array[j] = a_array[k];
-            a_array[k] = tmp;
+            a_array[j] = a_array[randomIndex];
+            a_array[randomIndex] = tmp;
         }
     }
 
@@ -296,15 +296,15 @@ public class Game : MonoBehaviour
         // one else is alive.
         if (context.currentPlayer.isInLife == false)
         {
-            bool canStop = false;
+            bool canContinue = false;
             foreach (Player player in context.GetOtherPlayers(context.currentPlayer))
             {
                 if (player.isInLife)
                 {
-                    canStop = true;
+                    canContinue = true;
                 }
             }
-            if (canStop)
+            if (canContinue)
             {
                 this.gameInterface.playerIsDead.Show(this.OnNextPlayer, context.currentPlayer);
                 // Removed after the panel is queued, so the dead player never qualifies for
@@ -422,8 +422,8 @@ public class Game : MonoBehaviour
             {
                 this.loseAllLifeAudio.Play(false);
 
-                bool canStop = context.GetAllPlayersInLife().Count > 1;
-                if (canStop)
+                bool canContinue = context.GetAllPlayersInLife().Count > 1;
+                if (canContinue)
                 {
                     this.gameInterface.playerIsDead.Show(this.OnCleanBoard, context.currentPlayer);
                     _playersLastTurn.Remove(context.currentPlayer);
@@ -543,15 +543,15 @@ public class Game : MonoBehaviour
 
             if (a_selection.cards.Find(x => x.GetType() == typeof(CardUnicorn)) != null)
             {
-                bool canStop = false;
+                bool canContinue = false;
                 foreach (Player player in context.GetOtherPlayers(context.currentPlayer))
                 {
                     if (player.isInLife)
                     {
-                        canStop = true;
+                        canContinue = true;
                     }
                 }
-                if (canStop == false)
+                if (canContinue == false)
                 {
                     this.ComputeWinner();
                     this.gameInterface.gameIsFinished.Show(this.OnChoicesFinished, context.winner, context.playersLifePoint, context.playersMostKiller);
@@ -781,9 +781,9 @@ public class Game : MonoBehaviour
 
         if (context.currentAtk.target.isInLife == false)
         {
-            bool canStop = context.GetAllPlayersInLife().Count > 1;
+            bool canContinue = context.GetAllPlayersInLife().Count > 1;
 
-            if (canStop)
+            if (canContinue)
             {
                 this.gameInterface.playerIsDead.Show(this.OnCleanBoard, context.currentAtk.target);
                 _playersLastTurn.Remove(context.currentAtk.target);
@@ -896,22 +896,21 @@ public class Game : MonoBehaviour
 
             Dictionary<Player, int> defTotalPerPlayer = new Dictionary<Player, int>();
 
-            // The variable is reused here to hold the highest damage total taken, not life points.
-            maxlifePoint = 0;
+            int maxDamageTaken = 0;
             foreach (Player player in context.playersLifePoint)
             {
-                int killValue = 0;
+                int damageTaken = 0;
                 foreach (Context.AtkHistory history in context.history.FindAll(x => x.target == player))
                 {
-                    killValue += history.atkAmount;
+                    damageTaken += history.atkAmount;
                 }
-                atkTotalPerPlayer[player] = killValue;
-                maxlifePoint = Mathf.Max(maxlifePoint, killValue);
+                atkTotalPerPlayer[player] = damageTaken;
+                maxDamageTaken = Mathf.Max(maxDamageTaken, damageTaken);
             }
 
             foreach (Player player in atkTotalPerPlayer.Keys)
             {
-                if (atkTotalPerPlayer[player] == maxlifePoint && context.playersLifePoint.Contains(player))
+                if (atkTotalPerPlayer[player] == maxDamageTaken && context.playersLifePoint.Contains(player))
                 {
                     context.playersMostKiller.Add(player);
                 }

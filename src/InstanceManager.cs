@@ -39,9 +39,9 @@ public abstract class InstanceManager<T> : MonoBehaviour where T : InstanceManag
 		get {
 			if (_InstanceGameObject == null) {
 				// A T already placed in a scene is reused before a new object is made.
-				T test = FindObjectOfType<T>();
-				if (test != null) {
-					_InstanceGameObject = test.gameObject;
+				T placed = FindObjectOfType<T>();
+				if (placed != null) {
+					_InstanceGameObject = placed.gameObject;
 				}
 				if (_InstanceGameObject == null) {
 					_InstanceGameObject = new GameObject();

@@ -160,9 +160,9 @@ public class LocalizationManager : MonoBehaviour
 		else if (!string.IsNullOrEmpty(a_words[0]))
 		{
 			List<string> words = new List<string>();
-			foreach (KeyIndex word in keys)
+			foreach (KeyIndex language in keys)
 			{
-				words.Add(a_words[word.csvIndex]);
+				words.Add(a_words[language.csvIndex]);
 			}
 			string key = a_words[0].Replace(" ", string.Empty);
 			// With a duplicate key, the last row wins and an error is logged.

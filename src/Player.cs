@@ -122,9 +122,9 @@ public class Player : MonoBehaviour
     {
         // Walks backwards because RemoveCard shrinks _cards. A forward loop would skip entries.
         // Card owners are left as they were.
-        for (int c_index = _cards.Count - 1; c_index >= 0; c_index--)
+        for (int i = _cards.Count - 1; i >= 0; i--)
         {
-            RemoveCard(_cards[c_index]);
+            RemoveCard(_cards[i]);
         }
         _cards.Clear();
     }

@@ -33,8 +33,8 @@ public class PlayerDisplayController : AScreenController {
 		specialGameObject.SetActive (_player.sleep.isEffective || _player.epidemy.isEffective);
 		hillGameObject.SetActive (_player.epidemy.isEffective);
 		// Turns left on the epidemy effect: totalTurn 5 and currentTurn 2 show 3.
-		int totalTurn = _player.epidemy.totalTurn - _player.epidemy.currentTurn;
-		hillText.text = string.Format (ValueReplacer.Compute (LocalizationManager.Localize ("IG_SCREEN_PLAYER_INFO_HILL")), totalTurn);
+		int turnsLeft = _player.epidemy.totalTurn - _player.epidemy.currentTurn;
+		hillText.text = string.Format (ValueReplacer.Compute (LocalizationManager.Localize ("IG_SCREEN_PLAYER_INFO_HILL")), turnsLeft);
 		sleepGameObject.SetActive (_player.sleep.isEffective);
 		countryGameObject.gameObject.SetActive (_player.GetCountries ().Count > 0);
 		countryCountText.text = _player.GetCountries ().Count.ToString ();

@@ -39,9 +39,9 @@ public class ScreenRecap : ScreenChoices
             {
                 if (line is Context.SpecialHistorySteal)
                 {
-                    GameObject mbody = Instantiate(stealModel, locator, false);
-                    mbody.GetComponentInChildren<Image>().sprite = (line as Context.SpecialHistorySteal).cardStealImage;
-                    mbody.GetComponentInChildren<Text>().text = line.msg;
+                    GameObject stealBody = Instantiate(stealModel, locator, false);
+                    stealBody.GetComponentInChildren<Image>().sprite = (line as Context.SpecialHistorySteal).cardStealImage;
+                    stealBody.GetComponentInChildren<Text>().text = line.msg;
                     // Steal rows use their own model with the stolen card image, so the basic row
                     // is skipped for them.
                     continue;

@@ -257,8 +257,8 @@ public class ScreenSelectCardsSpecial : ScreenSelectCards
             Debug.Log(numberofTargetNeeded);
             for (int i = 0; i < card.targetNeeded.Count; ++i)
             {
-                GameObject draggablePref = Instantiate(card.targetNeeded[i].gameObject);
-                TargetDraggableWidget draggable = draggablePref.GetComponent<TargetDraggableWidget>();
+                GameObject draggableObject = Instantiate(card.targetNeeded[i].gameObject);
+                TargetDraggableWidget draggable = draggableObject.GetComponent<TargetDraggableWidget>();
                 draggable.transform.SetParent(locator, false);
                 Vector3 v = draggable.transform.localPosition;
                 // Each widget is offset by its own width times its index so they sit side by side.

@@ -38,7 +38,7 @@ public class SelectTargetButton : MonoBehaviour
 
     private Player _player = null;
     private Button btn = null;
-    private Image btnSprite = null;
+    private Image btnImage = null;
 
     /// <summary>
     /// Names are light on released buttons and dark on pressed ones.
@@ -48,7 +48,7 @@ public class SelectTargetButton : MonoBehaviour
 
     private void Start()
     {
-        this.btnSprite = GetComponent<Image>();
+        this.btnImage = GetComponent<Image>();
     }
 
     /// <summary>
@@ -71,12 +71,12 @@ public class SelectTargetButton : MonoBehaviour
     {
         if (this.isPressed)
         {
-            this.btnSprite.sprite = btnPressedSprite;
+            this.btnImage.sprite = btnPressedSprite;
             this.playerName.color = colorPressed;
         }
         else
         {
-            this.btnSprite.sprite = btnReleaseSprite;
+            this.btnImage.sprite = btnReleaseSprite;
             this.playerName.color = colorNormal;
         }
     }

@@ -79,8 +79,8 @@ public class ZoomerUI : MonoBehaviour {
             // Uses each card's own width as every card's width, so mixed widths would overlap or
             // gap. Example: three cards 2 wide are placed at -2, 0 and 2 around the zoom point.
             float totalWidth = cardsZoomed.Count * element.cardWidth;
-            float width = i * element.cardWidth;
-            pos.x = zoom.position.x + width - ((totalWidth / 2) - (element.cardWidth / 2));
+            float offset = i * element.cardWidth;
+            pos.x = zoom.position.x + offset - ((totalWidth / 2) - (element.cardWidth / 2));
             element.objectivePosition = pos;
             element.objectiveRotation = Vector3.zero;
             element.objectivePositionApply = new Vector3(1, 1, 1);

@@ -48,7 +48,7 @@ namespace DG.Tweening
     {
         internal Func<Vector3> _getter;
         internal Action<Vector3> _setter;
-        internal Func<Vector3, float, Vector3> _value;
+        internal Func<Vector3, float, Vector3> _interpolate;
         Vector3 _from;
 
         internal override void _Begin() { _from = _getter(); }
@@ -57,7 +57,7 @@ namespace DG.Tweening
         {
             if (!_started) { _started = true; _Begin(); }
             float t = _duration <= 0 ? 1 : Mathf.Clamp01(a_time / _duration);
-            _setter(_value(_from, t));
+            _setter(_interpolate(_from, t));
         }
     }
 
@@ -140,10 +140,10 @@ namespace DG.Tweening
 
         internal static void _Clear() => s_tweens.Clear();
 
-        internal static Tweener _Add(Transform a_target, float a_duration, Func<Vector3> a_getter, Action<Vector3> a_setter, Func<Vector3, float, Vector3> a_value)
+        internal static Tweener _Add(Transform a_target, float a_duration, Func<Vector3> a_getter, Action<Vector3> a_setter, Func<Vector3, float, Vector3> a_interpolate)
         {
             var t = new Tweener { _target = a_target, _duration = a_duration, _getter = a_getter, _setter = a_setter };
-            t._value = (from, k) => a_value(from, Tween._Eased(k));
+            t._interpolate = (from, k) => a_interpolate(from, Tween._Eased(k));
             s_tweens.Add(t);
             return t;
         }
@@ -168,7 +168,7 @@ namespace DG.Tweening
         {
             Tweener t = DOTween._Add(a_target, a_duration, () => a_target.position, v => a_target.position = v, null);
             var rnd = new System.Random(a_target.GetInstanceID());
-            t._value = (f, k) =>
+            t._interpolate = (f, k) =>
             {
                 if (k >= 1) return f;
                 float s = a_strength * (a_fadeOut ? 1 - k : 1);
