@@ -120,8 +120,6 @@ public abstract class ACard : MonoBehaviour, IComparable<ACard>
     /// </summary>
     public virtual string Compute(string a_string)
     {
-        string res = a_string;
-        res = res.Replace("card.value", isUpgraded ? "<#00C121FF>" + value + "</color>" : string.Empty + value);
-        return res;
+        return a_string.Replace("card.value", isUpgraded ? "<#00C121FF>" + value + "</color>" : string.Empty + value);
     }
 }

@@ -29,9 +29,7 @@ public class CardBlueCard : ACardAtkSpecial
 
     public override string Compute(string a_string)
     {
-        string res = a_string;
-        res = res.Replace("card.value", isUpgraded ? "<#00C121FF>" + -value + "</color>" : string.Empty + -value);
-        return res;
+        return a_string.Replace("card.value", isUpgraded ? "<#00C121FF>" + -value + "</color>" : string.Empty + -value);
     }
 
     public override void Play()

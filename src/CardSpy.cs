@@ -49,8 +49,7 @@ public class CardSpy : CardStealSpy
 		get
 		{
 			// The number of cards to look at ignores all owner modifiers.
-			int res = valueToSpy;
-			return res;
+			return valueToSpy;
 		}
 	}
 }

@@ -180,7 +180,7 @@ public abstract class CardStealSpy : ACardSpecial
 		    this._cardsInAnimation.Add(card);
 		    card.SetSelected(false);
 
-			Game.context.specialHistory.Add((Context.SpecialHistory)new Context.SpecialHistorySteal(this._player, ValueReplacer.Compute(LocalizationManager.Localize("CARD_RECAP_STEAL")) + " " + card.card.name, card.card.image));
+			Game.context.specialHistory.Add(new Context.SpecialHistorySteal(this._player, ValueReplacer.Compute(LocalizationManager.Localize("CARD_RECAP_STEAL")) + " " + card.card.name, card.card.image));
 	    }
 
 	    GameUI.Instance.zoomer.SetCards(null, false);

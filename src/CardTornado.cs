@@ -104,8 +104,6 @@ public class CardTornado : ACardSpecial
     public override List<Player> targetsPotential(int a_targetId)
     {
         // Any living player, the current one included, can fill either target slot.
-        List<Player> res = Game.context.GetAllPlayersInLife();
-
-        return res;
+        return Game.context.GetAllPlayersInLife();
     }
 }

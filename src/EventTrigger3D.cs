@@ -13,7 +13,6 @@ public class EventTrigger3D : MonoBehaviour
 		if(Draggable.isTouchBegan)
 		{
 			_focusElement = null;
-			Vector2 inputPosition = (Vector2)Draggable.inputPosition;
 			RaycastHit hit = new RaycastHit();
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray, out hit))
@@ -32,7 +31,6 @@ public class EventTrigger3D : MonoBehaviour
 		}
 		else if(Draggable.isTouchEnd)
 		{
-			Vector2 inputPosition = (Vector2)Draggable.inputPosition;
 			RaycastHit hit = new RaycastHit();
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray, out hit))

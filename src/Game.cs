@@ -848,8 +848,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            CardsDiscared tmp = new CardsDiscared();
-            this.OnRemoveCards(tmp);
+            this.OnRemoveCards(new CardsDiscared());
         }
     }
 
@@ -893,8 +892,6 @@ public class Game : MonoBehaviour
         else
         {
             Dictionary<Player, int> atkTotalPerPlayer = new Dictionary<Player, int>();
-
-            Dictionary<Player, int> defTotalPerPlayer = new Dictionary<Player, int>();
 
             int maxDamageTaken = 0;
             foreach (Player player in context.playersLifePoint)

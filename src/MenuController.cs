@@ -53,7 +53,7 @@ public class MenuController : MonoBehaviour
             return;
         }
 
-        screenControllers.Add(instance as AScreenController);
+        screenControllers.Add(instance);
     }
 
     public void GoToWarningAlcool() => GoTo<WarningAlcoolController>();

@@ -180,8 +180,7 @@ public class Player : MonoBehaviour
         {
             if (c is T)
             {
-                var t = (T)c;
-                list.Add(t);
+                list.Add((T)c);
             }
         }
         return list;

@@ -30,10 +30,7 @@ public class ScreenSelectCardsAtk : AScreenSimple< AtkSelected >
         list.Add(this);
     }
 
-    /// <summary>
-    /// new hides the base OnDestroy, so only this removal runs for this type.
-    /// </summary>
-    new void OnDestroy()
+    void OnDestroy()
     {
         list.Remove(this);
     }

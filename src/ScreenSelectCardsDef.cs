@@ -16,10 +16,7 @@ public class ScreenSelectCardsDef : ScreenSelectCards
         list.Add(this);
     }
 
-    /// <summary>
-    /// new hides the base OnDestroy, so only this removal runs for this type.
-    /// </summary>
-    new void OnDestroy()
+    void OnDestroy()
     {
         list.Remove(this);
     }

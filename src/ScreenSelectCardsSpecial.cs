@@ -201,13 +201,9 @@ public class ScreenSelectCardsSpecial : ScreenSelectCards
 
     private void RefreshPlayerHand()
     {
-        AHandUI handUI;
-
         foreach (HandSecondaryUI hand in GameUI.Instance.hands.hands)
         {
-            handUI = hand;
-
-            RefreshHand(handUI);
+            RefreshHand(hand);
         }
 
         RefreshHand(GameUI.Instance.hand.hand);
@@ -302,19 +298,17 @@ public class ScreenSelectCardsSpecial : ScreenSelectCards
 
     private void GoToCemetery(CardUI a_card)
     {
-        CardUI card = a_card;
+        GameUI.Instance.dropZone.RemoveCard(a_card);
+        a_card.objectivePosition = GameUI.Instance.cemetery.drawLocator.position;
 
-        GameUI.Instance.dropZone.RemoveCard(card);
-        card.objectivePosition = GameUI.Instance.cemetery.drawLocator.position;
-
-        if (card.currentMovement != null)
-            StopCoroutine(card.currentMovement);
+        if (a_card.currentMovement != null)
+            StopCoroutine(a_card.currentMovement);
         // Any running move on the card is stopped first so two coroutines never drive it; after
         // 0.3 s it leaves the queue and is destroyed.
-        card.currentMovement = StartCoroutine(card.GoToWithTime(card, 0.3f, () =>
+        a_card.currentMovement = StartCoroutine(a_card.GoToWithTime(a_card, 0.3f, () =>
         {
-            queue.Remove(card);
-            GameUI.Instance.cardsManager.DestroyCard(card);
+            queue.Remove(a_card);
+            GameUI.Instance.cardsManager.DestroyCard(a_card);
             OnAnimationFinished();
         }));
     }
@@ -325,7 +319,6 @@ public class ScreenSelectCardsSpecial : ScreenSelectCards
     /// </summary>
     public void OpenSelector()
     {
-        int nbTarget = numberofTargetNeeded;
         _potentialTargets = (GameUI.Instance.dropZone._cards[0].card as ACardSpecial).targetsPotential(0);
 
         foreach (Player p in (GameUI.Instance.dropZone._cards[0].card as ACardSpecial).targetsPotential(1))

@@ -18,11 +18,6 @@ public class ScreenSelectTargetAtk : AScreenSimple<AtkSelected>
     {
         base.Show(a_onFinishedDelegate);
 
-        var cards = new ECardType[] { ECardType.ATK, ECardType.ATK_SPECIAL, ECardType.COMBO };
-        // A positive canAtkWithDef lets defence cards count as attack cards on this turn.
-        if (Game.context.currentPlayer.canAtkWithDef > 0)
-            cards = new ECardType[] { ECardType.ATK, ECardType.ATK_SPECIAL, ECardType.COMBO, ECardType.DEF };
-
         otherPlayersList = Game.context.GetOtherPlayers(Game.context.currentPlayer);
 
 

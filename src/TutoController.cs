@@ -97,7 +97,6 @@ public class TutoController : AScreenController
 		// One chip per sprite of the current language.
 		for (int i = 0; i < _steps.Count; i++)
 		{
-			TutoStep step = i < steps.Count ? steps[i] : null;
 			GameObject chipGO = Instantiate(model.gameObject);
 			chipGO.transform.SetParent(parent, false);
 			Chip chip = chipGO.GetComponent<Chip>();

@@ -50,7 +50,7 @@ namespace UnityEngine
         {
             if (IsNull(a_obj)) return;
             if (a_obj is GameObject go) go._DestroyTree(true);
-            else if (a_obj is Transform t) Debug.LogError("Destroying the transform component is not permitted.");
+            else if (a_obj is Transform) Debug.LogError("Destroying the transform component is not permitted.");
             else if (a_obj is Component c) c._DestroyComponent();
             else a_obj._destroyed = true;
         }
