@@ -4,7 +4,7 @@
 // The board lies on the table (y = 0), seen from above: one world unit is one screen pixel, screen x/y
 // are world x/z (x -540..540, z -960..960). Nearer the camera (higher y) wins a tap.
 //   z  800 opponents' panels          z  640 billboard         z 450 draw pile (left), discard pile (right)
-//   z  150 drop zone (and zoom, viewer) z -250 the screens' 3D buttons and counter   z -340 viewer's button, attack target (right)
+//   z  150 drop zone (and zoom, viewer) z -250 the screens' 3D buttons and counter   z -340 viewer's button, z -350 attack target (right)
 //   z -500 the current hand           z -800 the current player's panel
 // Cards are dropped through the "DropZone" layer, target widgets through the "Player" layer.
 //

@@ -1,12 +1,11 @@
 // The scene and the prefabs that Unity's editor would hold, built in code.
 // Split: Scene.cs (Build and the shared helpers), Scene.Menus.cs (menus, managers, camera, pay scene),
 // Scene.Game.cs (Game, decks, cards, countries, GameUI and its board).
-// Shared statics declared here for Scene.Game.cs (all set before BuildGame runs): root (the inactive
-// root while building), systems (camera, audio and language managers), uiRoot (the menus' canvas), boardRoot (parent for 3D board objects),
-// menu (the MenuController, its object made empty here and filled in BuildMenus), the pack/mode
-// BoolVariables the menus toggle and Game reads (Game: normalCards = Ref(packNormal),
-// extensionCards = Ref(packCards), extentionCountry = Ref(packCountry), modeSurvivor = Ref(modeSurvivor)),
-// and Event(name) for GameEvents by name (menus use "onPackChanged", "onModeChanged").
+// Shared statics, all set before BuildGame runs: root (the inactive root while building), systems
+// (camera, audio and language managers), uiRoot (the menus' canvas), boardRoot (parent for 3D board
+// objects), menu (the MenuController, its object made empty here and filled in BuildMenus), the
+// pack/mode BoolVariables that the menus toggle and Game reads, and Event(name) for GameEvents by
+// name (menus use "onPackChanged", "onModeChanged").
 using System;
 using System.Collections.Generic;
 using System.Reflection;

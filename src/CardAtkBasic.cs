@@ -50,8 +50,7 @@ public class CardAtkBasic : ACardAtk {
 
     public override bool isUpgraded
     {
-        // Upgraded whenever upgrades changed the value, including a net change of zero being not
-        // upgraded.
+        // Upgraded only when upgrades changed the value; a net change of zero is not upgraded.
         get { return atkValue != value; }
     }
 

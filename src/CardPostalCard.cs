@@ -107,8 +107,8 @@ public class CardPostalCard : ACardSpecial
     }
 
     /// <summary>
-    /// State 1 waits until no card is moving, and state 3 schedules each card to join the hand
-    /// after one second. State 4 waits for those moves, lets stopped cards be dragged, then moves
+    /// State 1 waits until no card is moving, then goes to 3 and schedules each card to join the
+    /// hand after one second. State 4 waits for those moves, lets stopped cards be dragged, then moves
     /// to state 5, unregisters and calls the finish callback once.
     /// </summary>
     public override void UpdateCard()

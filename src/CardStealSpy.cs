@@ -197,8 +197,8 @@ public abstract class CardStealSpy : ACardSpecial
     }
 
     /// <summary>
-    /// State 1 waits for every card to stop, and state 3 schedules each to join the hand after one
-    /// second. State 4 waits again, enables dragging, then moves to 5 and calls the finish callback
+    /// State 1 waits for every card to stop, then goes to 3 and schedules each to join the hand
+    /// after one second. State 4 waits again, enables dragging, then moves to 5 and calls the finish callback
     /// once.
     /// </summary>
     public override void UpdateCard()

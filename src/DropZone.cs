@@ -49,8 +49,8 @@ public class DropZone : MonoBehaviour
 		a_target.objectivePositionApply	= Vector3.one;
 		if(a_target.currentMovement != null)
 		{
-			// Stopped here because a coroutine started on another object cannot be stopped this
-			// way; a second move would otherwise fight the first.
+			// Stops a move that this zone started, so two moves never fight; one started by
+			// another object keeps running.
 			base.StopCoroutine(a_target.currentMovement);
 		}
 		a_target.currentMovement = base.StartCoroutine(a_target.GoToWithTime(a_target, 0.3f, null));

@@ -314,7 +314,7 @@ public class DropZoneUI : DropZone
 	}
 
 	/// <summary>
-	/// Shake this zone;
+	/// Shakes the camera.
 	/// </summary>
 	public void Shake()
 	{

@@ -239,8 +239,8 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// Searches forward from the current seat for the next player still in the final-round list,
-    /// wrapping round the table. If nobody qualifies, the index stays put, because i never reaches
-    /// Count and lastPlayerId is never visited.
+    /// wrapping round the table. If nobody else qualifies, the last pass lands back on lastPlayerId,
+    /// so the index stays put.
     /// </summary>
     private void SwitchToNextPlayer()
     {
@@ -254,7 +254,7 @@ public class Game : MonoBehaviour
             {
                 ++context.turnId;
             }
-            // Landing on lastPlayerId is only possible when there is a single player.
+            // Landing on lastPlayerId happens on the last pass, when no other seat qualified.
             if (nextPlayerId == lastPlayerId
                 || _playersLastTurn.Contains(context.allPlayers[nextPlayerId]))
             {

@@ -100,7 +100,7 @@ public class Hand : MonoBehaviour {
         // Ordering by card keeps the row stable however the cards were added.
         _cards = _cards.OrderBy(x => x.card).ToList();
 
-        // Enable / Disable card (if actor already played his card)
+        // A card can be dragged when no types are given or its type is among them.
         float totalWidth = 0;
         foreach (CardUI card in _cards) {
             card.isDraggable = _types.Count == 0 || _types.Contains(card.card.type);
@@ -114,8 +114,8 @@ public class Hand : MonoBehaviour {
             CardUI actor = _cards[i];
             Vector3 pos = locator.position;
             float width = actor.cardWidth;
-            // Centres the row on the locator. Example: three cards 2 wide give a total of 4 from
-            // the second-card term, so x offsets are -2, 0 and 2.
+            // Centres the row on the locator. Example: three cards 2 wide give a total of 6, so x
+            // offsets are -2, 0 and 2.
             pos.x += accumulatedWidth - (totalWidth / 2 - width / 2);
             actor.defaultPosition = pos;
             actor.defaultRotation = Vector3.zero;

@@ -16,7 +16,7 @@ public class TargetTests
         object selector = Scene.Get(a_screen, "targetSelector");
         var buttons = (SelectTargetButton[])Scene.Get(selector, "selectButtons");
         bool valid = ((Button)Scene.Get(selector, "validateButton")).interactable;
-        return string.Join(",", Enumerable.Range(1, 7).Where(i => buttons[i - 1].isPressed)) + (valid ? " valid" : "");
+        return string.Join(",", Enumerable.Range(1, buttons.Length).Where(i => buttons[i - 1].isPressed)) + (valid ? " valid" : "");
     }
 
     [Fact]

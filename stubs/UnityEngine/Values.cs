@@ -162,7 +162,7 @@ namespace UnityEngine
         public static void InitState(int a_seed) { s_random = new System.Random(a_seed); }
         /// <summary>Max excluded.</summary>
         public static int Range(int a_min, int a_max) => a_max <= a_min ? a_min : s_random.Next(a_min, a_max);
-        /// <summary>Max included.</summary>
+        /// <summary>Max excluded (Unity's may return it).</summary>
         public static float Range(float a_min, float a_max) => a_min + (float)s_random.NextDouble() * (a_max - a_min);
     }
 
